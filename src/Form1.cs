@@ -1,0 +1,24 @@
+using System;
+using System.Threading;
+using System.Windows.Forms;
+
+namespace FSF_Eval_Generator
+{
+    public partial class Form1 : Form
+    {
+        #region Algorithm
+
+        private Thread thread3;
+
+        private void Update_Database_Click(object sender, EventArgs e)
+        {
+            CheckForIllegalCrossThreadCalls = false;
+            // Validation runs on a new thread so the window stays responsive; each click starts
+            // another and overwrites thread3.
+            thread3 = new Thread(delegate() { Run_FSF_Validation(sender, e); });
+            thread3.Start();
+        }
+
+        #endregion
+    }
+}
