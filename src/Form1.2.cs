@@ -14,9 +14,8 @@ namespace FSF_Eval_Generator
     {
         private void FSF_TestRun_Dyn(object sender, EventArgs e)
         {              
-                // Starts an Excel instance through COM from its class id. It is quit only at the
-                // very end of this method.
-                Excel.Application excel = (Excel.Application)Activator.CreateInstance(System.Runtime.InteropServices.Marshal.GetTypeFromCLSID(new Guid("00024500-0000-0000-C000-000000000046")));
+                // Starts an Excel instance. It is quit only at the very end of this method.
+                Excel.Application excel = new Excel.Application();
                 Excel.Workbook excelwb;
                 Excel.Worksheet excelws;
             #region Loop 1 : Opening FSF spec. excel sheet

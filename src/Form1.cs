@@ -10,12 +10,17 @@ namespace FSF_Eval_Generator
 
         private Thread thread3;
 
+        public Form1()
+        {
+            InitializeComponent();
+        }
+
         private void Update_Database_Click(object sender, EventArgs e)
         {
             CheckForIllegalCrossThreadCalls = false;
             // Validation runs on a new thread so the window stays responsive; each click starts
             // another and overwrites thread3.
-            thread3 = new Thread(delegate() { Run_FSF_Validation(sender, e); });
+            thread3 = new Thread(delegate() { FSF_TestRun_Dyn(sender, e); });
             thread3.Start();
         }
 
