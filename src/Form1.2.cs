@@ -397,7 +397,7 @@ namespace FSF_Eval_Generator
                         foreach (string item in items)
                         {
                             string x = item;
-                            string z1 = x.Substring(x.LastIndexOf("\\") + 1);
+                            string z1 = Path.GetFileName(x);
                                 txt_test_file_for_std.Add("Step." + count_ts + " = TestRun");
                                 txt_test_file_for_std.Add("Step." + count_ts + ".Name = FSF_Testruns/STD/" + z1);
                                 
