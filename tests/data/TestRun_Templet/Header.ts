@@ -1,0 +1,2 @@
+[TestSeries]
+Name = FSF_TESTS_SW_FACTORY
