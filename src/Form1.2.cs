@@ -14,10 +14,14 @@ namespace FSF_Eval_Generator
     {
         private void FSF_TestRun_Dyn(object sender, EventArgs e)
         {              
-                // Starts an Excel instance. It is quit only at the very end of this method.
+                // Starts an Excel instance. It is quit in the finally block at the end of this
+                // method, so every early return and exception shuts it down too.
                 Excel.Application excel = new Excel.Application();
                 Excel.Workbook excelwb;
                 Excel.Worksheet excelws;
+                XmlTextWriter writer = null;
+                try
+                {
             #region Loop 1 : Opening FSF spec. excel sheet
                 string[] dd = null;
                 string NN = System.IO.Directory.GetCurrentDirectory() + "\\FSF_Spec\\";
@@ -78,8 +82,9 @@ namespace FSF_Eval_Generator
                 excelws = excelwb.ActiveSheet;
                 int excel_Rows = excelws.UsedRange.Rows.Count;
                 // The button stays disabled while generating, so a second run cannot start before
-                // this one finishes.
-                button2.Enabled = false;
+                // this one finishes. Controls are changed on the window's own thread, while it is open.
+                if (IsHandleCreated)
+                    Invoke((MethodInvoker)delegate { button2.Enabled = false; });
                 #endregion Loop 2 : Opening Dynamic failure bitmap XML file 
 
                 #region Loop 3:TestRun for Dynamic failure bitmap    
@@ -91,7 +96,7 @@ namespace FSF_Eval_Generator
        
                 // The summary XML is always created. When checkBox9 is unchecked it holds only an
                 // empty root.
-                XmlTextWriter writer = new XmlTextWriter(System.IO.Directory.GetCurrentDirectory() + "\\XML_File\\FSF_SW_FACTORY_TESTs.xml", System.Text.Encoding.UTF8);
+                writer = new XmlTextWriter(System.IO.Directory.GetCurrentDirectory() + "\\XML_File\\FSF_SW_FACTORY_TESTs.xml", System.Text.Encoding.UTF8);
                 writer.WriteStartDocument(true);
                 writer.Formatting = Formatting.Indented;
                 writer.Indentation = 2;
@@ -425,10 +430,19 @@ namespace FSF_Eval_Generator
                 writer.WriteEndDocument();
                 writer.Close();
                 #endregion SAVING XML FILE
-                button2.Enabled = true;
                MessageBox.Show("XML File,TestRuns and .ts file are created ! ");
-               // Shuts down the Excel instance started at the beginning of the method.
-               excel.Quit();
+                }
+                finally
+                {
+                    // On an early return the summary XML is closed as it stands, with its open
+                    // elements ended. Whatever the end, the button is enabled again and the Excel
+                    // instance started at the beginning of the method is shut down.
+                    if (writer != null)
+                        writer.Close();
+                    if (IsHandleCreated)
+                        Invoke((MethodInvoker)delegate { button2.Enabled = true; });
+                    excel.Quit();
+                }
         }
 
         private void pictureBox1_Click(object sender, EventArgs e)

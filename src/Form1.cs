@@ -18,8 +18,10 @@ namespace FSF_Eval_Generator
         private void Update_Database_Click(object sender, EventArgs e)
         {
             CheckForIllegalCrossThreadCalls = false;
-            // Validation runs on a new thread so the window stays responsive; each click starts
-            // another and overwrites thread3.
+            // Validation runs on a new thread so the window stays responsive. The button is disabled
+            // here, before the thread starts, so a second click cannot start another run; the run
+            // enables it again when it ends.
+            button2.Enabled = false;
             thread3 = new Thread(delegate() { FSF_TestRun_Dyn(sender, e); });
             thread3.Start();
         }

@@ -33,7 +33,8 @@ public class GenerationTests : IDisposable
     }
 
     // Runs the job as a person would: ticks the boxes, clicks the button and closes the message
-    // box that ends the run.
+    // box that ends the run. The button takes no second click while the run goes on, and is
+    // enabled again when it ends.
     private static void Run(bool xml, bool testRuns)
     {
         using (Form1 form = new Form1())
@@ -41,7 +42,9 @@ public class GenerationTests : IDisposable
             form.Show();
             ((CheckBox)form.Controls["checkBox9"]).Checked = xml;
             ((CheckBox)form.Controls["checkBox10"]).Checked = testRuns;
-            ((Button)form.Controls["button2"]).PerformClick();
+            Button button = (Button)form.Controls["button2"];
+            button.PerformClick();
+            Assert.False(button.Enabled);
             Stopwatch watch = Stopwatch.StartNew();
             Form box = null;
             while (box == null)
@@ -52,6 +55,12 @@ public class GenerationTests : IDisposable
                 box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != form);
             }
             box.Invoke(new Action(box.Close));
+            while (!button.Enabled)
+            {
+                Assert.True(watch.Elapsed < TimeSpan.FromMinutes(1), "the button stayed disabled");
+                Application.DoEvents();
+                Thread.Sleep(50);
+            }
         }
     }
 
