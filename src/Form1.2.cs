@@ -121,8 +121,12 @@ namespace FSF_Eval_Generator
                        string b = Elem.ChildNodes.Item(1).ChildNodes.Item(0).InnerText.Trim();
                        // The word index from the XML becomes the leading hex digits of the code.
                        // For example, word "3" with bit "5" gives "3" + "0020" = "30020", which is
-                       // 196640 in decimal.
-                       string hex1 = Convert.ToString(int.Parse(b), 16);
+                       // 196640 in decimal. A failure whose word is not a number gets no code and
+                       // is left out, so its spreadsheet row is only logged.
+                       int word;
+                       if (!int.TryParse(b, out word))
+                           continue;
+                       string hex1 = Convert.ToString(word, 16);
                        string a = Elem.ChildNodes.Item(1).ChildNodes.Item(1).InnerText.Trim();
                        // Maps the bit position 0 to 15 to a four-digit, one-hot 16-bit mask, so
                        // the mask always fills the low four hex digits. Positions 10 to 15 are

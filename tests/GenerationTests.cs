@@ -85,8 +85,7 @@ public class GenerationTests : IDisposable
         Assert.Equal("Fbd_Fin_FB_Alpha", (string)bits[0].Element("Failram_Fin_value"));
 
         string[] log = File.ReadAllLines(Output("Debug/TestRun_NotGenerated.txt"));
-        Assert.Equal("FB_Missing", log[0]);
-        Assert.Equal("--------------------", log[1]);
+        Assert.Equal(new[] { "FB_Missing", "FB_NoWord", "--------------------" }, log.Take(3));
     }
 
     [Fact]
