@@ -380,8 +380,8 @@ namespace FSF_Eval_Generator
                 }
                     
                 string[] txt_items = Directory.GetFiles(Std_file);
-                // Step numbers run on across every .ts template and every TestRun file, so each
-                // step in the output files has a unique number.
+                // Step numbers run on across every .ts template and every standard TestRun file, so
+                // each step in the output files has a unique number.
                 int count_ts = 1;
                 foreach (string txt_item in txt_items)
                 {
@@ -401,12 +401,15 @@ namespace FSF_Eval_Generator
                                 txt_test_file_for_mem.Add(q);
                             }
                         }
-                        // Every file in the TestRun folder becomes a step in all three sequence
-                        // files, each under its own STD, REC or MEM path.
+                        // Every standard file in the TestRun folder becomes a step in all three
+                        // sequence files, each under its own STD, REC or MEM path. The _Rec and _Mem
+                        // files written beside it are the REC and MEM steps, not steps of their own.
                         foreach (string item in items)
                         {
                             string x = item;
                             string z1 = Path.GetFileName(x);
+                            if (z1.EndsWith("_Rec") || z1.EndsWith("_Mem"))
+                                continue;
                                 txt_test_file_for_std.Add("Step." + count_ts + " = TestRun");
                                 txt_test_file_for_std.Add("Step." + count_ts + ".Name = FSF_Testruns/STD/" + z1);
                                 
