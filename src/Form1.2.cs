@@ -379,7 +379,16 @@ namespace FSF_Eval_Generator
                     return;
                 }
                     
-                string[] txt_items = Directory.GetFiles(Std_file);
+                string[] txt_items = null;
+                try
+                {
+                    txt_items = Directory.GetFiles(Std_file);
+                }
+                catch (DirectoryNotFoundException ee)
+                {
+                    MessageBox.Show("TestRun_Templet folder should present with TestRun template file");
+                    return;
+                }
                 // Step numbers run on across every .ts template and every standard TestRun file, so
                 // each step in the output files has a unique number.
                 int count_ts = 1;

@@ -129,6 +129,17 @@ public class GenerationTests : IDisposable
     }
 
     [Fact]
+    public void XmlOnlyRunWithoutTemplateFolderKeepsTheSummaryXml()
+    {
+        Directory.Delete(Output("TestRun_Templet"), true);
+
+        Run(true, false);
+
+        Assert.Equal(3, XDocument.Load(Output("XML_File/FSF_SW_FACTORY_TESTs.xml")).Root.Elements("Failure_Bit").Count());
+        Assert.False(File.Exists(Output("FSF_TESTS_SW_FACTORY_STD.ts")));
+    }
+
+    [Fact]
     public void RunWithoutSpecFolderWritesNothing()
     {
         Directory.Delete(Output("FSF_Spec"), true);
