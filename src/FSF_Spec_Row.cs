@@ -1,7 +1,7 @@
 namespace FSF_Eval_Generator
 {
     // One row of the FSF spec sheet.
-    public class t
+    public class FSF_Spec_Row
     {
         public string FailureName;
     }

@@ -182,7 +182,7 @@ namespace FSF_Eval_Generator
                 // UsedRange, so it lines up only if the used range begins at row 1.
                 for (int sr = 2; sr <= excel_Rows; sr++)
                     {                        
-                        t sd = new t();
+                        FSF_Spec_Row sd = new FSF_Spec_Row();
                         sd.FailureName = (string)(excelws.Cells[sr, 1] as Excel.Range).Value2;
                         // Text returns the cell's displayed text, so the DTC value keeps its
                         // spreadsheet formatting.
