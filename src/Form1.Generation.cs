@@ -77,7 +77,7 @@ namespace FSF_Eval_Generator
                     MessageBox.Show("Dynamic failure bitmap XML file is not present in Dyn_xml folder");
                     return;
                 }   
-                string Std_file = System.IO.Directory.GetCurrentDirectory() + "\\TestRun_Templet\\";
+                string Templet_folder = System.IO.Directory.GetCurrentDirectory() + "\\TestRun_Templet\\";
                 excelwb = excel.Workbooks.Open(dd[0], Type.Missing, Type.Missing,Type.Missing,Type.Missing, Type.Missing, Type.Missing,Type.Missing, Type.Missing,Type.Missing,Type.Missing, Type.Missing,Type.Missing,Type.Missing,Type.Missing);
                 excelws = excelwb.ActiveSheet;
                 int excel_Rows = excelws.UsedRange.Rows.Count;
@@ -249,10 +249,10 @@ namespace FSF_Eval_Generator
                                 #region TestRun files for Dynamic failure bitmap
                                 if (checkBox10.Checked == true)
                                 {
-                                    string[] dirc = null;
+                                    string[] Templet_files = null;
                                     try
                                     {                                      
-                                        dirc = Directory.GetFiles(Std_file);
+                                        Templet_files = Directory.GetFiles(Templet_folder);
                                     }
                                     catch (DirectoryNotFoundException ee)
                                     {
@@ -263,7 +263,7 @@ namespace FSF_Eval_Generator
                                     // containing "_REC" or "_MEM" are record and memory templates,
                                     // ".ts" files are skipped here, and every other file is
                                     // treated as the standard template.
-                                    foreach (string item in dirc)
+                                    foreach (string item in Templet_files)
                                     {
                                         string x = item;
                                         string z1 = x.Substring(x.LastIndexOf("\\") + 1);
@@ -274,7 +274,7 @@ namespace FSF_Eval_Generator
                                         {
                                             if (z1.ToUpper().Contains("_REC"))
                                             {
-                                                string[] Rec = File.ReadAllLines(Std_file + "\\" + z1);
+                                                string[] Rec = File.ReadAllLines(Templet_folder + "\\" + z1);
                                                 foreach (string data in Rec)
                                                 {
                                                     string q = data;
@@ -297,8 +297,8 @@ namespace FSF_Eval_Generator
                                              }
                                             if (z1.ToUpper().Contains("_MEM"))
                                             {
-                                                string[] Std = File.ReadAllLines(Std_file + "\\" + z1);
-                                                foreach (string data in Std)
+                                                string[] Mem = File.ReadAllLines(Templet_folder + "\\" + z1);
+                                                foreach (string data in Mem)
                                                 {
                                                     string q = data;
                                                     Mem_txt_test.Add(q);
@@ -316,9 +316,9 @@ namespace FSF_Eval_Generator
                                             }
                                             else
                                             {
-                                                string[] Mem = File.ReadAllLines(Std_file + "\\" + z1);
+                                                string[] Std = File.ReadAllLines(Templet_folder + "\\" + z1);
                                                 int parameter_count = 0;
-                                                foreach (string data in Mem)
+                                                foreach (string data in Std)
                                                 {
                                                     string q = data;
                                                     if (q.Contains("Datalyser.Cmd"))
@@ -333,7 +333,7 @@ namespace FSF_Eval_Generator
                                                     parameter_count = 0;
                                                     return;
                                                 }
-                                                foreach (string data in Mem)
+                                                foreach (string data in Std)
                                                 {
                                                     string q = data;
                                                     if (q.Contains("DVAwr CCP.SetFailureData Abs -1 0"))
@@ -382,7 +382,7 @@ namespace FSF_Eval_Generator
                 string[] txt_items = null;
                 try
                 {
-                    txt_items = Directory.GetFiles(Std_file);
+                    txt_items = Directory.GetFiles(Templet_folder);
                 }
                 catch (DirectoryNotFoundException ee)
                 {
@@ -401,8 +401,8 @@ namespace FSF_Eval_Generator
                         // The template header lines are copied only from the first .ts file found.
                         if (count_ts == 1)
                         {
-                            string[] Std = File.ReadAllLines(Std_file + "\\" + z2);
-                            foreach (string data in Std)
+                            string[] Header = File.ReadAllLines(Templet_folder + "\\" + z2);
+                            foreach (string data in Header)
                             {
                                 string q = data;
                                 txt_test_file_for_std.Add(q);
