@@ -50,7 +50,7 @@ namespace FSF_Eval_Generator
             this.button2.TabIndex = 3;
             this.button2.Text = "Generate";
             this.button2.UseVisualStyleBackColor = true;
-            this.button2.Click += new System.EventHandler(this.Update_Database_Click);
+            this.button2.Click += new System.EventHandler(this.Generate_Click);
             // 
             // Form1
             // 

@@ -15,7 +15,7 @@ namespace FSF_Eval_Generator
             InitializeComponent();
         }
 
-        private void Update_Database_Click(object sender, EventArgs e)
+        private void Generate_Click(object sender, EventArgs e)
         {
             CheckForIllegalCrossThreadCalls = false;
             // Validation runs on a new thread so the window stays responsive. The button is disabled
