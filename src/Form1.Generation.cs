@@ -263,9 +263,8 @@ namespace FSF_Eval_Generator
                                     // containing "_REC" or "_MEM" are record and memory templates,
                                     // ".ts" files are skipped here, and every other file is
                                     // treated as the standard template.
-                                    foreach (string item in Templet_files)
+                                    foreach (string x in Templet_files)
                                     {
-                                        string x = item;
                                         string z1 = x.Substring(x.LastIndexOf("\\") + 1);
                                         // The record and memory templates are written under their
                                         // own suffixes, so they do not overwrite the standard
@@ -275,9 +274,8 @@ namespace FSF_Eval_Generator
                                             if (z1.ToUpper().Contains("_REC"))
                                             {
                                                 string[] Rec = File.ReadAllLines(Templet_folder + "\\" + z1);
-                                                foreach (string data in Rec)
+                                                foreach (string q in Rec)
                                                 {
-                                                    string q = data;
                                                     // The placeholder write line is replaced by the
                                                     // failure's decimal code. The record variant writes
                                                     // to address 50, while the standard variant keeps
@@ -298,9 +296,8 @@ namespace FSF_Eval_Generator
                                             if (z1.ToUpper().Contains("_MEM"))
                                             {
                                                 string[] Mem = File.ReadAllLines(Templet_folder + "\\" + z1);
-                                                foreach (string data in Mem)
+                                                foreach (string q in Mem)
                                                 {
-                                                    string q = data;
                                                     Mem_txt_test.Add(q);
                                                 }
                                                 if (!Directory.Exists(System.IO.Directory.GetCurrentDirectory() + "\\TestRun\\"))
@@ -318,9 +315,8 @@ namespace FSF_Eval_Generator
                                             {
                                                 string[] Std = File.ReadAllLines(Templet_folder + "\\" + z1);
                                                 int parameter_count = 0;
-                                                foreach (string data in Std)
+                                                foreach (string q in Std)
                                                 {
-                                                    string q = data;
                                                     if (q.Contains("Datalyser.Cmd"))
                                                         parameter_count++; 
                                                 }
@@ -333,9 +329,8 @@ namespace FSF_Eval_Generator
                                                     parameter_count = 0;
                                                     return;
                                                 }
-                                                foreach (string data in Std)
+                                                foreach (string q in Std)
                                                 {
-                                                    string q = data;
                                                     if (q.Contains("DVAwr CCP.SetFailureData Abs -1 0"))
                                                         Std_txt_test.Add("        DVAwr CCP.SetFailureData Abs -1 " + Xml_Dets_failures.DEC_value);
                                                     else if (q.Contains("Failure_name"))
@@ -392,9 +387,8 @@ namespace FSF_Eval_Generator
                 // Step numbers run on across every .ts template and every standard TestRun file, so
                 // each step in the output files has a unique number.
                 int count_ts = 1;
-                foreach (string txt_item in txt_items)
+                foreach (string txt_test in txt_items)
                 {
-                    string txt_test = txt_item;
                     string z2 = txt_test.Substring(txt_test.LastIndexOf("\\") + 1);
                     if (z2.EndsWith(".ts"))
                     {
@@ -402,9 +396,8 @@ namespace FSF_Eval_Generator
                         if (count_ts == 1)
                         {
                             string[] Header = File.ReadAllLines(Templet_folder + "\\" + z2);
-                            foreach (string data in Header)
+                            foreach (string q in Header)
                             {
-                                string q = data;
                                 txt_test_file_for_std.Add(q);
                                 txt_test_file_for_rec.Add(q);
                                 txt_test_file_for_mem.Add(q);
@@ -415,8 +408,7 @@ namespace FSF_Eval_Generator
                         // files written beside it are the REC and MEM steps, not steps of their own.
                         foreach (string item in items)
                         {
-                            string x = item;
-                            string z1 = Path.GetFileName(x);
+                            string z1 = Path.GetFileName(item);
                             if (z1.EndsWith("_Rec") || z1.EndsWith("_Mem"))
                                 continue;
                                 txt_test_file_for_std.Add("Step." + count_ts + " = TestRun");
