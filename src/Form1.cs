@@ -18,7 +18,7 @@ namespace FSF_Eval_Generator
         private void Generate_Click(object sender, EventArgs e)
         {
             CheckForIllegalCrossThreadCalls = false;
-            // Validation runs on a new thread so the window stays responsive. The button is disabled
+            // Generation runs on a new thread so the window stays responsive. The button is disabled
             // here, before the thread starts, so a second click cannot start another run; the run
             // enables it again when it ends.
             button2.Enabled = false;
